@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections;
+
+public class DestroySecs : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        StartCoroutine(Destroy());
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    IEnumerator Destroy()
+    {
+        // Removes this object two seconds after Start.
+        yield return new WaitForSeconds(2f);
+
+        Destroy(this.gameObject);
+    }
+}
