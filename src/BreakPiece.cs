@@ -12,6 +12,9 @@ public class BreakPiece : MonoBehaviour {
 
         rg = GetComponent<Rigidbody>();
 
+        wreckScript = GameObject.Find("wreckingball").GetComponent<WreckingBall>();
+        wreckingBall = wreckScript.treeCol;
+
         // The int overload of Random.Range excludes its max, so each factor is 1 or 2: impulses of
         // 2.7 or 5.4, torque of 2.5 or 5.0.
         rg.AddForce(-wreckingBall * (float)Random.Range(1, 3) * 2.7f, ForceMode.Impulse);
