@@ -106,7 +106,6 @@ public class WreckingBall : MonoBehaviour
             {
                 powerUpsList = GameObject.FindGameObjectsWithTag("PowerUp1");
                 carMat = carMatNormal;
-                multiplier = false;
                 DecPlay();
                 moneyMultiplier.SetActive(true);
                 moneyMultiplier2.SetActive(true);
@@ -125,6 +124,7 @@ public class WreckingBall : MonoBehaviour
 		{
 			carMat.color = normalColor;
 			transform.localScale = new Vector3 (0.8f, 0.8f, 0.8f);
+			multiplier = false;
 			moneyMultiplier.SetActive(false);
             moneyMultiplier2.SetActive(false);
             camScript.PlayMusic();
