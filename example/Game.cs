@@ -88,6 +88,8 @@ public static class Game
     // The contact that the stand-in doesn't compute, with the nearest object so tagged whose collider is on.
     private static void Contact(bool hit, GameObject o, string tag)
     {
+        // A collider that is off takes no contacts.
+        if (!o.GetComponent<Collider>().enabled) throw new ArgumentException();
         GameObject other = null;
         foreach (GameObject candidate in GameObject.FindGameObjectsWithTag(tag))
         {
