@@ -188,6 +188,8 @@ public class JobTests
         Assert.Equal(25, Get<ParticleSystem>("Dollars(Clone)").particleCount);
         Assert.False(GameObject.Find("Building1").GetComponent<Renderer>().enabled);
         Assert.Equal(25, Pieces());
+        Type("hold 0.4");
+        Assert.Equal(Vector3.zero, CameraOffset());
     }
 
     [Fact]
