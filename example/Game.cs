@@ -49,11 +49,11 @@ public static class Game
                     break;
                 case "mouse":
                     Host.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
-                    Host.Hold(1, words[3..]);
+                    Host.Hold(1, new string[0]);
                     break;
                 case "click":
                     Host.mouseDown = true;
-                    Host.Hold(1, words[1..]);
+                    Host.Hold(1, new string[0]);
                     break;
                 case "hit":
                 case "touch":
