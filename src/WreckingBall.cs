@@ -224,6 +224,8 @@ public class WreckingBall : MonoBehaviour
 
     public IEnumerator Pause(float p)
 	{
+		// Kept for after the pause: a hit in the pause sets colObj and colPos anew.
+		GameObject hitObj = colObj;
 		PlayHitSound ();
 		Time.timeScale = 0.0f;
 		var pauseEndTime = Time.realtimeSinceStartup + 0.05f;
@@ -232,14 +234,14 @@ public class WreckingBall : MonoBehaviour
 			yield return 0;
 		}
 		Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
 		PlayExplosionSound ();
         
         while (j < 10)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, breakPieces.Length);
-            Instantiate(breakPieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(breakPieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
        
@@ -247,6 +249,7 @@ public class WreckingBall : MonoBehaviour
 
     public IEnumerator PauseBuilding(float p)
     { 
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -255,7 +258,7 @@ public class WreckingBall : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -265,13 +268,14 @@ public class WreckingBall : MonoBehaviour
         while (j < 25)
 		{
 			int randomBreakPiece = UnityEngine.Random.Range(0, buildingPieces.Length);
-			Instantiate(buildingPieces[randomBreakPiece], colPos.position, Quaternion.identity);
+			Instantiate(buildingPieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
 			j++;
 		}
     }
 
     public IEnumerator PauseBuilding2(float p)
     {
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -280,7 +284,7 @@ public class WreckingBall : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -290,12 +294,13 @@ public class WreckingBall : MonoBehaviour
         while (j < 25)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building2Pieces.Length);
-            Instantiate(building2Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building2Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }
     public IEnumerator PauseBuilding3(float p)
     {
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -304,7 +309,7 @@ public class WreckingBall : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -314,12 +319,13 @@ public class WreckingBall : MonoBehaviour
         while (j < 25)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building3Pieces.Length);
-            Instantiate(building3Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building3Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }
     public IEnumerator PauseBuilding4(float p)
     {
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -328,7 +334,7 @@ public class WreckingBall : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -338,7 +344,7 @@ public class WreckingBall : MonoBehaviour
         while (j < 10)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building4Pieces.Length);
-            Instantiate(building4Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building4Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }

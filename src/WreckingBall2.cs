@@ -122,6 +122,8 @@ public class WreckingBall2 : MonoBehaviour
 
     public IEnumerator Pause(float p)
     {
+        // Kept for after the pause: a hit in the pause sets colObj and colPos anew.
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.05f;
@@ -130,7 +132,7 @@ public class WreckingBall2 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayExplosionSound();
 
@@ -139,7 +141,7 @@ public class WreckingBall2 : MonoBehaviour
         while (j < 10)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, breakPieces.Length);
-            Instantiate(breakPieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(breakPieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
 
@@ -147,6 +149,7 @@ public class WreckingBall2 : MonoBehaviour
 
     public IEnumerator PauseBuilding(float p)
     {
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -155,7 +158,7 @@ public class WreckingBall2 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -165,12 +168,13 @@ public class WreckingBall2 : MonoBehaviour
         while (j < 25)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, buildingPieces.Length);
-            Instantiate(buildingPieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(buildingPieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }
     public IEnumerator PauseBuilding2(float p)
     { 
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -179,7 +183,7 @@ public class WreckingBall2 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -189,12 +193,13 @@ public class WreckingBall2 : MonoBehaviour
         while (j < 25)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building2Pieces.Length);
-            Instantiate(building2Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building2Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }
     IEnumerator PauseBuilding3(float p)
     { 
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -203,7 +208,7 @@ public class WreckingBall2 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -213,12 +218,13 @@ public class WreckingBall2 : MonoBehaviour
         while (j < 25)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building3Pieces.Length);
-            Instantiate(building3Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building3Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }
     IEnumerator PauseBuilding4(float p)
     { 
+        GameObject hitObj = colObj;
         PlayHitSound();
         Time.timeScale = 0.0f;
         var pauseEndTime = Time.realtimeSinceStartup + 0.1f;
@@ -227,7 +233,7 @@ public class WreckingBall2 : MonoBehaviour
             yield return 0;
         }
         Time.timeScale = 1;
-        colObj.GetComponent<Renderer>().enabled = false;
+        hitObj.GetComponent<Renderer>().enabled = false;
         int j = 0;
         PlayBuildingExplosionSound();
 
@@ -237,7 +243,7 @@ public class WreckingBall2 : MonoBehaviour
         while (j < 10)
         {
             int randomBreakPiece = UnityEngine.Random.Range(0, building4Pieces.Length);
-            Instantiate(building4Pieces[randomBreakPiece], colPos.position, Quaternion.identity);
+            Instantiate(building4Pieces[randomBreakPiece], hitObj.transform.position, Quaternion.identity);
             j++;
         }
     }

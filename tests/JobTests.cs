@@ -55,9 +55,11 @@ public class JobTests
         return GameObject.Find(name) != null;
     }
 
-    private static int Pieces()
+    // The break pieces, or those still within 3 of the object of that name.
+    private static int Pieces(string near = null)
     {
-        return Host.Objects().FindAll(o => o.GetComponent<BreakPiece>() != null).Count;
+        return Host.Objects().FindAll(o => o.GetComponent<BreakPiece>() != null
+            && (near == null || (o.transform.position - GameObject.Find(near).transform.position).magnitude < 3f)).Count;
     }
 
     private static Vector3 CameraOffset()
@@ -190,6 +192,10 @@ public class JobTests
         Assert.Equal(25, Pieces());
         Type("hold 0.4");
         Assert.Equal(Vector3.zero, CameraOffset());
+        // Two buildings in one step: each throws its own pieces.
+        Type("hit wreckingball Building2", "hit wreckingball Building3", "hold 0.2");
+        Assert.Equal(25, Pieces("Building2"));
+        Assert.Equal(25, Pieces("Building3"));
     }
 
     [Fact]
@@ -292,8 +298,9 @@ public class JobTests
     public void Job17_TheSecondBallSmashesAndGrowsForTwentySeconds()
     {
         Play();
-        Type("hit wreckingball2 Building4", "hold 0.2");
-        Assert.Equal(10, Pieces());
+        Type("hit wreckingball2 Building4", "hit wreckingball2 Tree", "hold 0.2");
+        Assert.Equal(10, Pieces("Building4"));
+        Assert.Equal(10, Pieces("Tree1"));
         Assert.Equal(750, Get<Score>("Canvas").money);
         Assert.Contains("sound: power-up music", Type("send wreckingball2 PowerUpBig"));
         Rigidbody body = Get<Rigidbody>("wreckingball2");
