@@ -140,7 +140,8 @@ public class Score : MonoBehaviour {
         }
 
 
-        if (XisPressed)
+        // Once, on the start press: the prompt is gone from then on.
+        if (XisPressed && startXText1.activeSelf)
         {
             startXText1.SetActive(false);
             startXText2.SetActive(false);

@@ -53,6 +53,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public bool active { get { return m_active; } }
+        public bool activeSelf { get { return m_active; } }
 
         public void SetActive(bool value)
         {

@@ -137,6 +137,7 @@ public class JobTests
         Assert.True(Active("StartText") && !Active("PressX"));
         Type("hold 0.8");
         Assert.False(Active("StartText"));
+        Assert.True(Get<Score>("Canvas").fontMaterial.color.a < 0.05f);
         Assert.Equal("Time: 59.2", Shown("TimeText"));
     }
 
