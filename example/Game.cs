@@ -239,7 +239,7 @@ public static class Game
         new GameObject("GUI Camera").AddComponent<ColorCorrectionCurves>();
 
         GameObject player = Solid("Player", "Player", 0f, 0f, new Vector3(1f, 1f, 2f));
-        player.AddComponent<AudioSource>();
+        player.AddComponent<AudioSource>().loop = true;
         PlayerMovement car = player.AddComponent<PlayerMovement>();
         car.rg = player.AddComponent<Rigidbody>();
         car.rg.drag = 1f;

@@ -169,11 +169,14 @@ public class Score : MonoBehaviour {
         }
 
 
-        // Above 10 seconds the source is stopped every frame, ending the looping warning if
-        // AddTime lifts the limit again. At exactly 10 neither branch runs.
+        // Above 10 seconds the looping warning is stopped if AddTime lifts the limit again; the
+        // start sound plays on. At exactly 10 neither branch runs.
         if (timeLimit > 10f)
         {
-            StopPlaying();
+            if (m_AudioSource.clip == m_timeRunningOut)
+            {
+                StopPlaying();
+            }
 
             timeText.material.SetColor("_Color", Color.white);
             timeText1.material.SetColor("_Color", Color.white);

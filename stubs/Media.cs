@@ -5,27 +5,33 @@ using UnityEngine;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        // Every clip here lasts a second.
+        public float length = 1f;
+    }
 
     public class AudioSource : Component
     {
         private AudioClip m_clip;
         private bool m_playing;
+        private float m_started;
         public float volume = 1f;
         public bool loop;
 
-        // Clips have no length here: one plays until it is stopped or another clip is set.
+        // A clip plays for its length in real time, looped until it is stopped, and ends when another clip is set.
         public AudioClip clip
         {
             get { return m_clip; }
             set { if (value != m_clip) m_playing = false; m_clip = value; }
         }
 
-        public bool isPlaying { get { return m_playing; } }
+        public bool isPlaying { get { return m_playing && (loop || Time.realtimeSinceStartup - m_started < m_clip.length); } }
 
         public void Play()
         {
             m_playing = m_clip != null;
+            m_started = Time.realtimeSinceStartup;
             Sound(m_clip);
         }
 

@@ -133,6 +133,7 @@ public class JobTests
         string output = Type("press button0");
         Assert.Contains("sound: music", output);
         Assert.Contains("sound: start", output);
+        Assert.True(Get<AudioSource>("Canvas").isPlaying);
         Assert.False(Get<Rigidbody>("wreckingball").isKinematic);
         Assert.True(Active("StartText") && !Active("PressX"));
         Type("hold 0.8");
