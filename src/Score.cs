@@ -158,8 +158,8 @@ public class Score : MonoBehaviour {
         }
   
         // rounded starts at 60, so this stays false until the countdown rounds to zero, e.g. a
-        // timeLimit of 0.04.
-        if (rounded <= 0f)
+        // timeLimit of 0.04, or a long frame takes it below zero first.
+        if (rounded <= 0f || timeLimit <= 0f)
         {
             playerScript.timeOver = true;
             timeoverText.SetActive(true);

@@ -172,6 +172,13 @@ public class JobTests
         Assert.True(Get<PlayerMovement>("Player").timeOver);
         Assert.True(Get<Rigidbody>("Player").isKinematic && Get<Rigidbody>("wreckingball").isKinematic);
         Assert.Equal(750, PlayerPrefs.GetInt("highscore", 0));
+        // A long frame (0.1 s) takes the time from 0.06 below zero before it rounds to zero.
+        Restart();
+        Play();
+        Get<Score>("Canvas").timeLimit = 0.06f;
+        Time.timeScale = 6f;
+        Type("hold 0.05");
+        Assert.True(Get<PlayerMovement>("Player").timeOver);
     }
 
     [Fact]
