@@ -101,8 +101,7 @@ public class PlayerMovement : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        brakes = Input.GetButton("joystick button 2");
-        brakes = Input.GetKey(KeyCode.X);
+        brakes = Input.GetButton("joystick button 2") || Input.GetKey(KeyCode.X);
 
         // StoreHighscore only writes a value that beats the stored one, so repeating it every
         // frame after the crash writes once.
@@ -118,8 +117,7 @@ public class PlayerMovement : MonoBehaviour {
             rg.isKinematic = true;
         }
 
-        // GetButton stays true while held, so holding joystick button 3 reloads on every frame.
-        if (Input.GetKeyDown(KeyCode.R) || Input.GetButton("joystick button 3"))
+        if (Input.GetKeyDown(KeyCode.R) || Input.GetButtonDown("joystick button 3"))
         {
             Application.LoadLevel("scene01");
         }

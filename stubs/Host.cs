@@ -278,6 +278,11 @@ namespace UnityEngine
             return Host.held.Contains(buttonName);
         }
 
+        public static bool GetButtonDown(string buttonName)
+        {
+            return GetButton(buttonName) && !Host.s_heldBefore.Contains(buttonName);
+        }
+
         // "Horizontal" comes from the arrow and A/D keys.
         public static float GetAxis(string axisName)
         {
