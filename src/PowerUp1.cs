@@ -26,7 +26,7 @@ public class PowerUp1 : MonoBehaviour {
     public void PlayPowerUpSound()
     {
         // All sounds share one AudioSource; Play replaces and restarts whatever clip was playing.
-        m_AS.clip = m_PowerUpEnd;
+        m_AS.clip = m_PowerUp1;
         m_AS.Play();
     }
 
