@@ -41,13 +41,13 @@ public class Score : MonoBehaviour {
     public AudioClip m_timeRunningOut;
 
     private CameraPlayer mainCam;
-    private WreckingBall wreckBB;
+    private WreckingBall wreckB;
 
     void Awake()
     {
         // Lookups run in Awake so the references are set before this object's Start and Update use
         // them.
-        wreckBB = GameObject.Find("wreckingball").GetComponent<WreckingBall>();
+        wreckB = GameObject.Find("wreckingball").GetComponent<WreckingBall>();
 
         mainCam = GameObject.Find("Main Camera").GetComponent<CameraPlayer>();
 
@@ -97,7 +97,7 @@ public class Score : MonoBehaviour {
 
 	public void AddScore (string type)
     {
-        if (wreckBB.multiplier)
+        if (wreckB.multiplier)
         {
             // Only the "Building" type earns money: 1500 with the multiplier, 750 without.
             if (type == "Building")
@@ -107,7 +107,7 @@ public class Score : MonoBehaviour {
 
         }
 
-        else if (!wreckBB.multiplier)
+        else if (!wreckB.multiplier)
         {
             if (type == "Building")
             {
@@ -119,9 +119,7 @@ public class Score : MonoBehaviour {
     public void AddTime (float time)
     {
 
-        float seconds = time;
-
-        timeLimit = timeLimit + seconds;
+        timeLimit = timeLimit + time;
 
     }
 	
@@ -133,7 +131,7 @@ public class Score : MonoBehaviour {
             if (!XisPressed)
             {
                 XisPressed = true;
-                wreckBB.StartK();
+                wreckB.StartK();
                 mainCam.PlayMusic();
                 PlayStartSound();
             }
