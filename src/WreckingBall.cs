@@ -21,10 +21,9 @@ public class WreckingBall : MonoBehaviour
 	private GameObject colObj;
 	private CameraShake camShake;
 	public Vector3 treeCol;
-	private Score scoreText;
+	private Score scoreScript;
 	public GameObject dollarParticle;
 	public Rigidbody rg;
-	private Score scoreScript;
 	private PowerUp1 powerUps;
 	public GameObject powerUpBig;
 	public GameObject powerUpSpeed;
@@ -78,7 +77,7 @@ public class WreckingBall : MonoBehaviour
 		playerMov = GameObject.Find ("Player").GetComponent<PlayerMovement> ();
 		powerUps = GameObject.Find ("PowerUps").GetComponent<PowerUp1> ();
 		rg = GetComponent<Rigidbody> ();
-        scoreText = GameObject.Find("Canvas").GetComponent<Score>();
+        scoreScript = GameObject.Find("Canvas").GetComponent<Score>();
         m_AudioSource = GetComponent<AudioSource>();
         camShake = GameObject.Find("Main Camera").GetComponent<CameraShake>();
 		camScript = GameObject.Find ("Main Camera").GetComponent<CameraPlayer> ();
@@ -262,8 +261,8 @@ public class WreckingBall : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
 		{
@@ -288,8 +287,8 @@ public class WreckingBall : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
         {
@@ -313,8 +312,8 @@ public class WreckingBall : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
         {
@@ -338,8 +337,8 @@ public class WreckingBall : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 10)
         {

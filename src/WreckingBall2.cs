@@ -18,10 +18,9 @@ public class WreckingBall2 : MonoBehaviour
     private GameObject colObj;
     private CameraShake camShake;
     public Vector3 treeCol;
-    private Score scoreText;
+    private Score scoreScript;
     public GameObject dollarParticle;
     public Rigidbody rg;
-    private Score scoreScript;
     private PowerUp1 powerUps;
     public GameObject powerUpBig;
     public GameObject powerUpSpeed;
@@ -39,7 +38,7 @@ public class WreckingBall2 : MonoBehaviour
         playerMov = GameObject.Find("Player").GetComponent<PlayerMovement>();
         powerUps = GameObject.Find("PowerUps").GetComponent<PowerUp1>();
         rg = GetComponent<Rigidbody>();
-        scoreText = GameObject.Find("Canvas").GetComponent<Score>();
+        scoreScript = GameObject.Find("Canvas").GetComponent<Score>();
         m_AudioSource = GetComponent<AudioSource>();
         camShake = GameObject.Find("Main Camera").GetComponent<CameraShake>();
         camScript = GameObject.Find("Main Camera").GetComponent<CameraPlayer>();
@@ -136,7 +135,7 @@ public class WreckingBall2 : MonoBehaviour
         int j = 0;
         PlayExplosionSound();
 
-        scoreText.AddScore("Tree");
+        scoreScript.AddScore("Tree");
 
         while (j < 10)
         {
@@ -162,8 +161,8 @@ public class WreckingBall2 : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
         {
@@ -187,8 +186,8 @@ public class WreckingBall2 : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
         {
@@ -212,8 +211,8 @@ public class WreckingBall2 : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 25)
         {
@@ -237,8 +236,8 @@ public class WreckingBall2 : MonoBehaviour
         int j = 0;
         PlayBuildingExplosionSound();
 
-        scoreText.AddScore("Building");
-        scoreText.AddTime(1);
+        scoreScript.AddScore("Building");
+        scoreScript.AddTime(1);
 
         while (j < 10)
         {
