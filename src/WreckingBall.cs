@@ -152,9 +152,7 @@ public class WreckingBall : MonoBehaviour
                 Instantiate(powerUpSpeed, col.transform.position, Quaternion.identity);
             }
             camShake.Shake();
-            ContactPoint theContact = col.contacts[0];
-            Vector3 contactPosition = theContact.point;
-            treeCol = contactPosition;
+            treeCol = col.contacts[0].point;
 
             col.collider.enabled = false;
             colPos = col.transform;

@@ -62,9 +62,7 @@ public class WreckingBall2 : MonoBehaviour
                 Instantiate(powerUpSpeed, col.transform.position, Quaternion.identity);
             }
             camShake.ShakeSmall();
-            ContactPoint theContact = col.contacts[0];
-            Vector3 contactPosition = theContact.point;
-            treeCol = contactPosition;
+            treeCol = col.contacts[0].point;
 
             col.collider.enabled = false;
             colPos = col.transform;
