@@ -5,7 +5,7 @@ public class DestroySecs : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        StartCoroutine(Destroy());
+        StartCoroutine(WaitAndDestroy());
 	}
 	
 	// Update is called once per frame
@@ -13,7 +13,7 @@ public class DestroySecs : MonoBehaviour {
 	
 	}
 
-    IEnumerator Destroy()
+    IEnumerator WaitAndDestroy()
     {
         // Removes this object two seconds after Start.
         yield return new WaitForSeconds(2f);
