@@ -251,7 +251,6 @@ public class JobTests
     public void Job13_TurboDoublesTheMoneyUntilItRunsOut()
     {
         Play();
-        WreckingBall ball = Get<WreckingBall>("wreckingball");
         Assert.Contains("sound: power-up music", Type("touch Player PowerUp2", "hold 0.1"));
         Assert.Equal(10f, Camera.main.fieldOfView);
         Assert.True(Active("QuadClose") && Active("Shield") && Active("MoneyMultiplier"));
